@@ -139,10 +139,9 @@ namespace MyApp8
                     {
                         if (stars[i].isCover(image1.Margin.Left, image1.Margin.Right, image1.Margin.Bottom, image1.Width, image1.Height))
                         {
-                            // Star images are always removed from the front of grid_star, which
-                            // only lines up with stars[i] when the collected or lost star is the
-                            // first one.
-                            grid_star.Children.RemoveAt(0);
+                            // grid_star children index matches stars index, because both are
+                            // appended and removed in step.
+                            grid_star.Children.RemoveAt(i);
                             this.fireType = stars[i].getType();
                             stars.RemoveAt(i);
                             // Step back so the element that slid into slot i is still checked.
@@ -151,7 +150,7 @@ namespace MyApp8
                         else if (stars[i].isOut())
                         {
 
-                            grid_star.Children.RemoveAt(0);
+                            grid_star.Children.RemoveAt(i);
                             stars.RemoveAt(i);
                             starsLength--; i--;
                         }
