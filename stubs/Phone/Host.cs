@@ -53,14 +53,18 @@ namespace Phone
                 switch (words[0])
                 {
                     case "tap":
-                        object element = Page.FindName(name) ?? throw new ArgumentException("No element named " + name);
+                        object element = Page.FindName(name);
                         if (element is ButtonBase button)
                         {
                             button.OnClick();
                         }
+                        else if (element is UIElement touched)
+                        {
+                            touched.OnMouseLeftButtonDown();
+                        }
                         else
                         {
-                            ((UIElement)element).OnMouseLeftButtonDown();
+                            Console.WriteLine("no element named " + name);
                         }
                         break;
                     case "wait":
