@@ -72,8 +72,9 @@ namespace MyApp8.Tests
             return Enumerable.Range(0, 17).Select(place =>
             {
                 int stays = stars.FindIndex(star => !Catches(place, star) && star.Bottom >= 10);
-                var behind = stars.Skip(stays < 0 ? stars.Count : stays);
-                bool safe = !stars.Take(stays < 0 ? stars.Count : stays).Any(star => Catches(place, star));
+                stays = stays < 0 ? stars.Count : stays;
+                var behind = stars.Skip(stays);
+                bool safe = !stars.Take(stays).Any(star => Catches(place, star));
                 bool away = behind.Any() && Math.Abs(25 * place - behind.First().Left) >= 100;
                 return (place, safe, good: behind.Any(star => Catches(place, star)), away);
             }).Where(p => p.safe).OrderByDescending(p => p.good).ThenByDescending(p => p.away).ThenBy(p => Math.Abs(p.place - middle)).First().place;

@@ -73,7 +73,7 @@ namespace System.Windows.Controls
         /// </summary>
         internal void OnMediaEnded()
         {
-            CurrentState = MediaElementState.Stopped;
+            Stop();
             MediaEnded?.Invoke(this, new RoutedEventArgs());
         }
     }
