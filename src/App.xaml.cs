@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
@@ -136,7 +137,7 @@ namespace MyApp8
                         this.isPlayMusic = false;
                     }
                     this.gameScore = long.Parse(data[1]);
-                    this.tankMoveY = double.Parse(data[2]);
+                    this.tankMoveY = double.Parse(data[2], CultureInfo.InvariantCulture);
                     this.fireType = Int32.Parse(data[3]);
                 }
                 else
@@ -180,7 +181,7 @@ namespace MyApp8
             this.SaveData(
                 this.isPlayMusic.ToString() + ','
                 + this.gameScore.ToString() + ','
-                + this.tankMoveY.ToString() + ','
+                + this.tankMoveY.ToString(CultureInfo.InvariantCulture) + ','
                 + this.fireType.ToString()
             );
         }
@@ -192,7 +193,7 @@ namespace MyApp8
             this.SaveData(
                 this.isPlayMusic.ToString() + ','
                 + this.gameScore.ToString() + ','
-                + this.tankMoveY.ToString() + ','
+                + this.tankMoveY.ToString(CultureInfo.InvariantCulture) + ','
                 + this.fireType.ToString()
             );
         }

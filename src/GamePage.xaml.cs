@@ -1,6 +1,7 @@
 using Microsoft.Phone.Controls;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -165,11 +166,13 @@ namespace MyApp8
         private void moveTank(double moveX, double moveY)
         {
             // The tank is pushed up by hits; once its bottom margin reaches zero it has reached
-            // the bottom edge of its space and the game ends.
-            if (image2.Margin.Bottom <= 0)
+            // the bottom edge of its space and the game ends, once, as Exit disables the page.
+            if (image2.Margin.Bottom <= 0 && IsEnabled)
             {
                 MessageBox.Show("您的得分为：" + gameScore, "GAME OVER", MessageBoxButton.OK);
                 gameScore = 0;
+                tankMoveY = 0;
+                fireType = 0;
                 Exit();
             }
 
@@ -244,7 +247,10 @@ namespace MyApp8
                         i--;
                         MessageBox.Show("您的得分：" + gameScore, "GAME OVER", MessageBoxButton.OK);
                         gameScore = 0;
+                        tankMoveY = 0;
+                        fireType = 0;
                         Exit();
+                        return;
                     }
                     else if (tankFires[i].isOut())
                     {
@@ -397,7 +403,7 @@ namespace MyApp8
             myapp.SaveData(
                 this.isPlayMusic.ToString() + ','
                 + this.gameScore.ToString() + ','
-                + this.tankMoveY.ToString() + ','
+                + this.tankMoveY.ToString(CultureInfo.InvariantCulture) + ','
                 + this.fireType.ToString()
             );
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -23,7 +24,7 @@ namespace MyApp8.Tests
                 Run("wait 1000");
             }
             Assert.IsType<MainPage>(host.Page);
-            Assert.Equal(0, App.gameScore);
+            Assert.Equal((0, 0.0, 0), (App.gameScore, App.tankMoveY, App.fireType));
         }
 
         [Fact]
@@ -163,6 +164,11 @@ namespace MyApp8.Tests
             Run("tap image4");
             Assert.Equal(208, Plane.Left);
             Run("deactivate");
+            Assert.Equal(kept, (App.gameScore, App.tankMoveY, App.fireType));
+
+            // A comma for the decimal point leaves the saved line's fields as they are.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Run("activate", "deactivate", "activate");
             Assert.Equal(kept, (App.gameScore, App.tankMoveY, App.fireType));
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Windows;
@@ -17,6 +18,7 @@ namespace MyApp8.Tests
     {
         private const string FileName = "gamesetting.txt";
         private readonly TextWriter console = Console.Out;
+        private readonly CultureInfo culture = CultureInfo.CurrentCulture;
         private readonly StringWriter output = new StringWriter();
         protected Host host;
 
@@ -28,6 +30,7 @@ namespace MyApp8.Tests
         public void Dispose()
         {
             Console.SetOut(console);
+            CultureInfo.CurrentCulture = culture;
         }
 
         protected string Output => output.ToString();
