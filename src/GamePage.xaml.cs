@@ -217,7 +217,7 @@ namespace MyApp8
             {
                 // The shell starts one sixth in from the tank's left and one third down its
                 // height.
-                tankFires.Add(new TankFire(image2.Margin.Left + image2.Width * 1.0 / 6, image2.Margin.Top + image2.Height * 1.0 / 3, image2.Margin.Right + 1.0 / 6 * image2.Width, image2.Margin.Bottom));
+                tankFires.Add(new TankFire(image2.Margin.Left + image2.Width / 6, image2.Margin.Top + image2.Height / 3, image2.Margin.Right + 1.0 / 6 * image2.Width, image2.Margin.Bottom));
                 tankFiresLength = tankFires.Count;
                 grid_tankfire.Children.Add(tankFires[tankFiresLength - 1].getImage());
             }
@@ -300,7 +300,7 @@ namespace MyApp8
 
                         if (planeFires[i].isShot(image2))
                         {
-                            gameScore += (long)planeFires[i].getScoreValue();
+                            gameScore += planeFires[i].getScoreValue();
                             // Every hit raises tankMoveY, so each later hit lifts the tank
                             // further, e.g. after 5 hits 5 * 0.01 * -10 = -0.5.
                             tankMoveY += TANK_MOVE_PLUS;
