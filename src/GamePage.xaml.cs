@@ -172,7 +172,7 @@ namespace MyApp8
                 MessageBox.Show("您的得分为：" + gameScore, "GAME OVER", MessageBoxButton.OK);
                 gameScore = 0;
                 tankMoveY = 0;
-                fireType = 0;
+                fireType = FIRE0;
                 Exit();
             }
 
@@ -248,7 +248,7 @@ namespace MyApp8
                         MessageBox.Show("您的得分：" + gameScore, "GAME OVER", MessageBoxButton.OK);
                         gameScore = 0;
                         tankMoveY = 0;
-                        fireType = 0;
+                        fireType = FIRE0;
                         Exit();
                         return;
                     }
@@ -416,7 +416,7 @@ namespace MyApp8
             base.OnBackKeyPress(e);
             gameScore = 0;
             tankMoveY = 0;
-            fireType = 0;
+            fireType = FIRE0;
             timer.Stop();
             starTimer.Stop();
         }
