@@ -390,7 +390,6 @@ namespace MyApp8
             fireType = myapp.fireType;
             this.tbl_score.Text = gameScore.ToString();
         }
-        //-----Save Data at 'GamePage.xaml.cs'-----
         protected override void OnNavigatedFrom(System.Windows.Navigation.NavigationEventArgs e)
         {
             // Stores the state in App and in the file so leaving the page keeps progress.
